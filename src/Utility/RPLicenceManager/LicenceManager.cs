@@ -295,6 +295,7 @@ namespace QuariRen.Utility.RPLicenceManager
 
         private void LoadLicence()
         {
+            Current_ExpiresSoon = false;
             var current_licencefile = new LicenceFile();
             current_licencefile.Read(Licence_Path);
             if (!current_licencefile.Valid)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -104,7 +105,7 @@ namespace QuariRen.Utility.ReportGeneration.TabularData
         {
             //You can add inline style sheet definitions
             //e.g. background-color:#336798;color:#fff;
-            if (CheckTableDim(1, col))
+            if (CheckTableDim(0, col))
             {
                 ColumnStyles[col - 1] = colstyle;
             }
@@ -158,9 +159,10 @@ namespace QuariRen.Utility.ReportGeneration.TabularData
             string[] values = GetTableRow(row);
             for (int i = 0; i < values.Length; i++)
             {
-                // TryParse uses the current culture, so which values count as numbers depends on
-                // the machine's locale. A null cell fails the parse and is written as "".
-                if (double.TryParse(values[i], out _))
+                // Only a number in the invariant form counts, whatever the machine's locale, so no
+                // separator inside a number splits the field. A null cell fails the parse and is written as "".
+                if (double.TryParse(values[i], NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent,
+                    CultureInfo.InvariantCulture, out _))
                 {
                     //Don't surround numbers with quotes
                     bld.Append(values[i]);
