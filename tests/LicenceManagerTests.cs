@@ -33,15 +33,10 @@ namespace QuariRen.Tests
             return new LicenceManager(licencePath, "Tests", Secret, demoDays);
         }
 
-        private string Issue(string machineId, DateTime expiry, int code)
+        private static string Write(string path, string machineId, DateTime expiry, int code)
         {
-            new LicenceManager(issuedPath, "Tests", Secret, immediate_load: false).WriteChecksummedLicence(machineId, expiry, code);
-            return issuedPath;
-        }
-
-        private void WriteFirstUseLicence()
-        {
-            new LicenceManager(licencePath, "Tests", Secret, immediate_load: false).WriteChecksummedLicence("000000", DateTime.Now, -9);
+            new LicenceManager(path, "Tests", Secret, immediate_load: false).WriteChecksummedLicence(machineId, expiry, code);
+            return path;
         }
 
         [Fact]
@@ -57,13 +52,13 @@ namespace QuariRen.Tests
         [Fact]
         public void FirstUseBecomesADemoThatExpiresAfterTheDemoDays()
         {
-            WriteFirstUseLicence();
+            Write(licencePath, "000000", DateTime.Now, -9);
             var manager = Manager();
             Assert.Equal(State.Demo, manager.Current_LicenceState);
             Assert.EndsWith(LicenceFile.Date2String(DateTime.Now.AddDays(30)), manager.LicenceText());
             Assert.StartsWith(manager.MachineID() + Environment.NewLine, File.ReadAllText(licencePath));
 
-            WriteFirstUseLicence();
+            Write(licencePath, "000000", DateTime.Now, -9);
             Assert.Equal(State.DemoExpired, Manager(-1).Current_LicenceState);
         }
 
@@ -71,11 +66,11 @@ namespace QuariRen.Tests
         public void IssuedLicenceActivatesUntilItExpires()
         {
             var manager = Manager();
-            manager.ActivateLicence(Issue(manager.MachineID(), DateTime.Now.AddYears(1), 1));
+            manager.ActivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddYears(1), 1));
             Assert.Equal(State.Activated, manager.Current_LicenceState);
             Assert.False(manager.ExpiresSoon());
 
-            manager.ActivateLicence(Issue(manager.MachineID(), DateTime.Now.AddDays(-2), 1));
+            manager.ActivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddDays(-2), 1));
             Assert.Equal(State.ActivatedExpired, manager.Current_LicenceState);
         }
 
@@ -83,9 +78,9 @@ namespace QuariRen.Tests
         public void ExpiresSoonIsDecidedAfreshOnEachLoad()
         {
             var manager = Manager();
-            manager.ActivateLicence(Issue(manager.MachineID(), DateTime.Now.AddDays(3), 1));
+            manager.ActivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddDays(3), 1));
             Assert.True(manager.ExpiresSoon());
-            manager.ActivateLicence(Issue(manager.MachineID(), DateTime.Now.AddYears(1), 1));
+            manager.ActivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddYears(1), 1));
             Assert.False(manager.ExpiresSoon());
         }
 
@@ -98,7 +93,7 @@ namespace QuariRen.Tests
             string otherMachine = id == "ABCDEF" ? "ABCDEG" : "ABCDEF";
             var invalidLicences = new[]
             {
-                File.ReadAllText(Issue(otherMachine, DateTime.Now.AddYears(1), 1)),
+                File.ReadAllText(Write(issuedPath, otherMachine, DateTime.Now.AddYears(1), 1)),
                 string.Join("\n", id, code, manager.GetLicenceChecksum(id, code, expiry) + "0", expiry),
                 "not a licence",
                 string.Join("\n", id, "ZZZZZZ", manager.GetLicenceChecksum(id, "ZZZZZZ", expiry), expiry),
@@ -120,7 +115,7 @@ namespace QuariRen.Tests
         public void DeactivationAsksFirstAndGivesTheDeactivationCode()
         {
             var manager = Manager();
-            manager.ActivateLicence(Issue(manager.MachineID(), DateTime.Now.AddYears(1), 1));
+            manager.ActivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddYears(1), 1));
             using (Ui.Click("Cancel"))
             {
                 Assert.False(manager.DeactivateLicence());
@@ -140,15 +135,15 @@ namespace QuariRen.Tests
         public void ReactivationTakesOnlyAReactivationLicence()
         {
             var manager = Manager();
-            manager.ActivateLicence(Issue(manager.MachineID(), DateTime.Now.AddYears(1), 1));
+            manager.ActivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddYears(1), 1));
             using (Ui.Click("OK"))
             {
                 manager.DeactivateLicence();
-                manager.ReactivateLicence(Issue(manager.MachineID(), DateTime.Now.AddYears(1), 1));
+                manager.ReactivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddYears(1), 1));
             }
             Assert.Equal(State.Deactivated, manager.Current_LicenceState);
 
-            manager.ReactivateLicence(Issue(manager.MachineID(), DateTime.Now.AddYears(1), 5));
+            manager.ReactivateLicence(Write(issuedPath, manager.MachineID(), DateTime.Now.AddYears(1), 5));
             Assert.Equal(State.Activated, manager.Current_LicenceState);
         }
     }

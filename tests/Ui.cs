@@ -29,21 +29,12 @@ namespace QuariRen.Tests
 
         public static void Click(Form form, string buttonText)
         {
-            foreach (var button in Controls(form).OfType<Button>().Where(b => b.Text == buttonText).ToList()) button.PerformClick();
+            foreach (var button in form.Controls.OfType<Button>().Where(b => b.Text == buttonText).ToList()) button.PerformClick();
         }
 
         public static T Get<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (var grandchild in Controls(child)) yield return grandchild;
-            }
         }
     }
 }
