@@ -15,14 +15,14 @@ namespace QuariRen.Tests
             table.SetHeaderCell(3, "Heating (kW)");
             table.SetTableRow(1, new[] { "Office", "12.5", "-3" });
             table.AddTableRow();
-            table.SetTableRow(2, new[] { "Lobby", "4", "1e3" });
+            table.SetTableRow(2, new[] { "Lobby <\"B\">", "4", "1e3" });
             return table;
         }
 
         [Fact]
         public void TableToCsvQuotesTextAndLeavesNumbersBare()
         {
-            Assert.Equal("Zone loads\nBefore\n\"Zone\",\"Cooling (kW)\",\"Heating (kW)\"\n\"Office\",12.5,-3\n\"Lobby\",4,1e3\nAfter\n",
+            Assert.Equal("Zone loads\nBefore\n\"Zone\",\"Cooling (kW)\",\"Heating (kW)\"\n\"Office\",12.5,-3\n\"Lobby <\"\"B\"\">\",4,1e3\nAfter\n",
                 ZoneTable().GetTableAsCSV());
         }
 
@@ -45,7 +45,7 @@ namespace QuariRen.Tests
             Assert.Equal("<h3>Zone loads</h3>\n<p>Before</p>\n<table style=\"width:50%\">"
                 + "<tr><th>Zone</th><th style=\"text-align:right\">Cooling (kW)</th><th>Heating (kW)</th></tr>\n"
                 + "<tr style=\"\"><td>Office</td><td style=\"text-align:right\">12.5</td><td>-3</td></tr>\n"
-                + "<tr style=\"font-weight:bold\"><td>Lobby</td><td style=\"text-align:right\">4</td><td>1e3</td></tr>\n"
+                + "<tr style=\"font-weight:bold\"><td>Lobby &lt;&quot;B&quot;&gt;</td><td style=\"text-align:right\">4</td><td>1e3</td></tr>\n"
                 + "</table>\n<p>After</p>", table.GetTableAsHTML("width:50%"));
 
             string custom = table.GetTableAsHTML("width:50%", "<table class=\"loads\"><tr><th colspan=\"3\">Loads</th></tr>");

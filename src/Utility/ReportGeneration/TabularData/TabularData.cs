@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Text;
 
 namespace QuariRen.Utility.ReportGeneration.TabularData
@@ -171,7 +172,7 @@ namespace QuariRen.Utility.ReportGeneration.TabularData
                 {
                     //Surround everything else with quotes
                     bld.Append("\"");
-                    bld.Append(values[i]);
+                    bld.Append(values[i]?.Replace("\"", "\"\""));
                     bld.Append("\"");
                 }
                 if (i < values.Length - 1)
@@ -246,7 +247,7 @@ namespace QuariRen.Utility.ReportGeneration.TabularData
 
                 cpost = "</" + tagname + ">"; //</td>
                 bld.Append(cpre);
-                bld.Append(values[icol]);
+                bld.Append(WebUtility.HtmlEncode(values[icol]));
                 bld.Append(cpost);
             }
             bld.Append("</tr>\n");
